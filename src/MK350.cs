@@ -163,35 +163,35 @@ namespace SELRORIA
 
 		public const int DATA_CQS = 12288;
 
-		public const int DATA_CQS_Q1 = 8193;
+		public const int DATA_CQS_Q1 = 12289;
 
-		public const int DATA_CQS_Q2 = 8194;
+		public const int DATA_CQS_Q2 = 12290;
 
-		public const int DATA_CQS_Q3 = 8195;
+		public const int DATA_CQS_Q3 = 12291;
 
-		public const int DATA_CQS_Q4 = 8196;
+		public const int DATA_CQS_Q4 = 12292;
 
-		public const int DATA_CQS_Q5 = 8197;
+		public const int DATA_CQS_Q5 = 12293;
 
-		public const int DATA_CQS_Q6 = 8198;
+		public const int DATA_CQS_Q6 = 12294;
 
-		public const int DATA_CQS_Q7 = 8199;
+		public const int DATA_CQS_Q7 = 12295;
 
-		public const int DATA_CQS_Q8 = 8200;
+		public const int DATA_CQS_Q8 = 12296;
 
-		public const int DATA_CQS_Q9 = 8201;
+		public const int DATA_CQS_Q9 = 12297;
 
-		public const int DATA_CQS_Q10 = 8202;
+		public const int DATA_CQS_Q10 = 12298;
 
-		public const int DATA_CQS_Q11 = 8203;
+		public const int DATA_CQS_Q11 = 12299;
 
-		public const int DATA_CQS_Q12 = 8204;
+		public const int DATA_CQS_Q12 = 12300;
 
-		public const int DATA_CQS_Q13 = 8205;
+		public const int DATA_CQS_Q13 = 12301;
 
-		public const int DATA_CQS_Q14 = 8206;
+		public const int DATA_CQS_Q14 = 12302;
 
-		public const int DATA_CQS_Q15 = 8207;
+		public const int DATA_CQS_Q15 = 12303;
 
 		[DllImport("mkusb.dll", EntryPoint = "mk_version", SetLastError = true, CallingConvention = CallingConvention.StdCall)]
 		public static extern uint mk_version();

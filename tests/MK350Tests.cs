@@ -109,13 +109,15 @@ namespace SELRORIA
 		public void ReadValues()
 		{
 			float v = 0;
-			int i = Open("257 512.5\n259 6500\n");
+			int i = Open("257 512.5\n259 6500\n8193 0.2\n12289 97\n");
 			Assert.False(MK350.mk_GetData(i, MK350.DATA_LUX, ref v));
 			MK350.mk_Msr_Capture(i, 1, 0);
 			Assert.True(MK350.mk_GetData(i, MK350.DATA_LUX, ref v));
 			Assert.Equal(512.5f, v);
 			Assert.True(MK350.mk_GetData(i, MK350.DATA_CCT, ref v));
 			Assert.Equal(6500, v);
+			Assert.True(MK350.mk_GetData(i, MK350.DATA_CQS_Q1, ref v));
+			Assert.Equal(97, v);
 			Assert.False(MK350.mk_GetData(i, MK350.DATA_PPF, ref v));
 		}
 

@@ -55,7 +55,7 @@ namespace SELRORIA
 		/// <summary>
 		/// DATA_L has the same code as DATA_LUX, so both names ask mk_GetData for the same value.
 		/// </summary>
-		public const int DATA_L = 257;
+		public const int DATA_L = DATA_LUX;
 
 		public const int DATA_FootCandle = 258;
 
@@ -123,7 +123,7 @@ namespace SELRORIA
 		/// DATA_GAI has no offset and equals DATA_GAI_BASE. The up/vp pairs come after it: the GAI
 		/// point at 8193/8194, then TCS1 to TCS8 two codes each, with up always on the odd code.
 		/// </summary>
-		public const int DATA_GAI = 8192;
+		public const int DATA_GAI = DATA_GAI_BASE;
 
 		public const int DATA_GAI_up = 8193;
 
@@ -161,7 +161,7 @@ namespace SELRORIA
 
 		public const int DATA_GAI_TCS8_vp = 8210;
 
-		public const int DATA_CQS = 12288;
+		public const int DATA_CQS = DATA_CQS_BASE;
 
 		public const int DATA_CQS_Q1 = 12289;
 
